@@ -28,6 +28,7 @@ public class PlayerController : MonoBehaviour {
         stats = App.Get.gameRules;
         // The dash starts on cooldown, so no dash is possible right after spawn.
         dashTime = stats.dashColdown;
+        rig = GetComponent<Rigidbody>();
         colList = GetComponentsInChildren<Collider>();
     }
 

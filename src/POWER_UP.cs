@@ -1,0 +1,4 @@
+public enum POWER_UP {
+    FOAM,
+    SOAPBUBBLE
+}
