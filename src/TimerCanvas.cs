@@ -16,9 +16,8 @@ public class TimerCanvas : MonoBehaviour {
             this.targetTime -= Time.deltaTime;
         }
         minutes = Mathf.Floor(targetTime / 60);
-        seconds = targetTime % 60;
-        // Guards against the remainder rounding up to 60 under the "00" format.
-        if (seconds > 59) seconds = 0;
+        // Whole seconds, so the "00" format never rounds up to 60.
+        seconds = Mathf.Floor(targetTime % 60);
         //format Time string to Minutes:Seconds
         instruction.GetComponent<Text>().text = string.Format("{0:0}:{1:00}", minutes, seconds);
 
