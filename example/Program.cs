@@ -26,7 +26,7 @@ public static class Scenes {
 
     private static void Arena(){
         App app = Make<App>();
-        app.gameRules = new Rules { speed = 8, rotateSpeed = 5, dashPower = 12, dashColdown = 1.5f, dashAttack = 0.3f, diveColdown = 3 };
+        app.gameRules = new Rules { speed = 8, rotateSpeed = 5, dashPower = 8, dashColdown = 1.5f, dashAttack = 0.3f, diveColdown = 3 };
         app.maxKills = 30;
         app.fxDead = Engine.Prefab(new GameObject());
         app.timeSpawnPower = 5;
@@ -39,8 +39,8 @@ public static class Scenes {
         bubble.bubblePF = Engine.Prefab(new GameObject());
         app.powers = new[] { Pickup(POWER_UP.FOAM, foam), Pickup(POWER_UP.SOAPBUBBLE, bubble) };
 
-        // Spawns south, east, north and west of the middle, each facing it.
-        Vector3[] spawns = { new Vector3(0, 0, -3), new Vector3(3, 0, 0), new Vector3(0, 0, 3), new Vector3(-3, 0, 0) };
+        // Four spawns around the middle, each facing it, none in front of another.
+        Vector3[] spawns = { new Vector3(-1, 0, -3), new Vector3(3, 0, -1), new Vector3(1, 0, 3), new Vector3(-3, 0, 1) };
         app.duckSpawns = new Transform[4];
         app.duckList = new GameObject[4];
         app.uiPanels = new GameObject[4];
