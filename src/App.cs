@@ -66,8 +66,8 @@ public class App : MonoBehaviour {
 
     public static App Get{
         get {
-            // _app is never assigned here, so each call falls back to a scene search.
-            return _app ? _app : FindObjectOfType<App>();
+            // Keeps what the scene search finds; a destroyed App is searched for again.
+            return _app ? _app : (_app = FindObjectOfType<App>());
         }
     }
 }

@@ -85,8 +85,8 @@ public class PlayerController : MonoBehaviour {
         if(diveTime > 0f) diveTime -= 1 * Time.deltaTime;
         if(diveTime < 0) diveTime = 0;
 
-        // bestLiveTime is overwritten with the current life time every frame.
-        player.stats.bestLiveTime = player.stats.lifeTime;
+        // bestLiveTime keeps the longest life.
+        if(player.stats.lifeTime > player.stats.bestLiveTime) player.stats.bestLiveTime = player.stats.lifeTime;
 
         // Dash runs only when the cooldown is fully at zero; the attack zone stays on for
         // dashAttack seconds.
@@ -96,8 +96,8 @@ public class PlayerController : MonoBehaviour {
             rig.AddForce(transform.forward * stats.dashPower, ForceMode.Impulse);
         }
 
-        // diveTime is never set here, so dive can start again on any frame the button is held.
         if(CheckButton(1) && diveTime == 0){
+             diveTime = stats.diveColdown;
              StartCoroutine(Dive());
         }
 
