@@ -16,8 +16,9 @@ public class TimerCanvas : MonoBehaviour {
             this.targetTime -= Time.deltaTime;
         }
         minutes = Mathf.Floor(targetTime / 60);
-        // Whole seconds, so the "00" format never rounds up to 60.
-        seconds = Mathf.Floor(targetTime % 60);
+        seconds = targetTime % 60;
+        // Where the remainder would round up to 60 under the "00" format, the next minute shows.
+        if (seconds >= 59.5f) { seconds = 0; minutes++; }
         //format Time string to Minutes:Seconds
         instruction.GetComponent<Text>().text = string.Format("{0:0}:{1:00}", minutes, seconds);
 
