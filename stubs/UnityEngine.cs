@@ -59,7 +59,7 @@ public class Object {
 // The stand-in's own calls, used by the example: scenes by index, prefabs, frames.
 public static class Engine {
     public static Action[] scenes;
-    internal static List<GameObject> objects = new();
+    public static List<GameObject> objects = new();
     internal static double time;
     internal static int level = -1;
     internal static List<(double due, Object obj)> destroys = new();
@@ -88,18 +88,13 @@ public static class Engine {
         if (routine.MoveNext()) routines.Add((time + (routine.Current is WaitForSeconds w ? w.seconds : 0.001), owner, routine));
     }
 
+    // In the engine's order: Start for new behaviours, physics, Update, coroutines, destroys, a load.
     public static void Frame() {
         time += Time.deltaTime;
         var behaviours = Live<MonoBehaviour>();
         foreach (MonoBehaviour b in behaviours.FindAll(b => !b.started)) {
             b.started = true;
             b.Send("Start");
-        }
-        foreach (MonoBehaviour b in behaviours) {
-            if (b && b.gameObject.activeInHierarchy) b.Send("Update");
-        }
-        foreach (var r in Due(routines)) {
-            if (r.owner) Resume(r.owner, r.routine);
         }
         foreach (Rigidbody r in Live<Rigidbody>()) {
             r.transform.position += r.velocity * Time.deltaTime;
@@ -118,6 +113,12 @@ public static class Engine {
             }
         }
         touching = now;
+        foreach (MonoBehaviour b in behaviours) {
+            if (b && b.gameObject.activeInHierarchy) b.Send("Update");
+        }
+        foreach (var r in Due(routines)) {
+            if (r.owner) Resume(r.owner, r.routine);
+        }
         foreach (var d in Due(destroys)) Kill(d.obj);
         Input.anyKeyDown = false;
         if (level >= 0) Load(level);
