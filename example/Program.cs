@@ -28,15 +28,15 @@ public static class Scenes {
         App app = Make<App>();
         app.gameRules = new Rules { speed = 8, rotateSpeed = 5, dashPower = 8, dashColdown = 1.5f, dashAttack = 0.3f, diveColdown = 3 };
         app.maxKills = 30;
-        app.fxDead = Engine.Prefab(new GameObject());
+        app.fxDead = Engine.Prefab(new GameObject { name = "fxDead" });
         app.timeSpawnPower = 5;
         PU_Foam foam = Make<PU_Foam>();
-        foam.pf = Engine.Prefab(new GameObject());
+        foam.pf = Engine.Prefab(new GameObject { name = "foam" });
         foam.growTime = 0.5f;
         foam.growSize = 3;
         foam.delTime = 2;
         PU_SoapBubble bubble = Make<PU_SoapBubble>();
-        bubble.bubblePF = Engine.Prefab(new GameObject());
+        bubble.bubblePF = Engine.Prefab(new GameObject { name = "bubble" });
         app.powers = new[] { Pickup(POWER_UP.FOAM, foam), Pickup(POWER_UP.SOAPBUBBLE, bubble) };
 
         // Four spawns around the middle, each facing it, none in front of another.
@@ -86,6 +86,7 @@ public static class Scenes {
         core.power = power;
         PU_Collector pickup = Make<PU_Collector>();
         pickup.gameObject.AddComponent<Collider>();
+        pickup.gameObject.name = "pickup " + power;
         pickup.power = power;
         pickup.pf = Engine.Prefab(core.gameObject);
         return Engine.Prefab(pickup.gameObject);
@@ -127,6 +128,9 @@ public static class Scenes {
         foreach (Player p in app.playerList.Where(p => p.controller)) {
             PU_Core power = p.controller.inventory;
             s += p.name + " at " + p.instance.transform.position + "  kills " + p.stats.kills + "  deads " + p.stats.deads + "  power " + (power ? power.power.ToString() : "none") + "\n";
+        }
+        foreach (GameObject o in Engine.objects.Where(o => o.name != null)) {
+            s += o.name + " at " + o.transform.position + "  scale " + o.transform.localScale.x.ToString("0.00") + "\n";
         }
         foreach (UIPlayerPanel panel in Object.FindObjectOfType<UILeaderboard>().panels.OrderByDescending(p => p.GetComponent<RectTransform>().anchoredPosition.y)) {
             s += "panel " + panel.text.text.Replace(Environment.NewLine, "  ") + "\n";
