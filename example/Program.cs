@@ -39,7 +39,7 @@ public static class Scenes {
         bubble.bubblePF = Engine.Prefab(new GameObject { name = "bubble" });
         app.powers = new[] { Pickup(POWER_UP.FOAM, foam), Pickup(POWER_UP.SOAPBUBBLE, bubble) };
 
-        // Four spawns around the middle, each facing it, none in front of another.
+        // Four spawns around the middle, all facing north, none in front of another.
         Vector3[] spawns = { new Vector3(-1, 0, -3), new Vector3(3, 0, -1), new Vector3(1, 0, 3), new Vector3(-3, 0, 1) };
         app.duckSpawns = new Transform[4];
         app.duckList = new GameObject[4];
@@ -49,7 +49,6 @@ public static class Scenes {
         for (int i = 0; i < 4; i++) {
             app.duckSpawns[i] = Make<Transform>();
             app.duckSpawns[i].position = spawns[i];
-            app.duckSpawns[i].rotation = Quaternion.LookRotation(Vector3.zero - spawns[i]);
 
             PlayerController duck = Make<PlayerController>();
             duck.gameObject.AddComponent<Rigidbody>().drag = 4;

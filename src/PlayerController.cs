@@ -113,7 +113,8 @@ public class PlayerController : MonoBehaviour {
         // X is mirrored before turning, which matches the camera orientation.
         realInput.x = -realInput.x;
 
-        rig.MoveRotation( Quaternion.Lerp(rig.rotation, Quaternion.LookRotation(realInput), Time.deltaTime * stats.rotateSpeed));
+        // A released stick keeps the heading.
+        if(realInput.magnitude > 0) rig.MoveRotation( Quaternion.Lerp(rig.rotation, Quaternion.LookRotation(realInput), Time.deltaTime * stats.rotateSpeed));
         // Force is along the facing direction, so the duck turns toward the stick and then moves
         // forward.
         rig.AddForce(transform.forward * stats.speed * Mathf.Clamp01(input.magnitude), ForceMode.Acceleration);

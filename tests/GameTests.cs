@@ -47,12 +47,14 @@ public class GameTests {
     }
 
     [Fact]
-    public void AStickTurnsAndPushesItsOwnDuckBackwardAtHalfSpeed(){
+    public void AStickTurnsAndPushesItsOwnDuckBackwardAtHalfSpeedAndALetGoStickKeepsTheHeading(){
         App app = Start("axis Horizontal1 1", "run 3");
         GameObject duck = app.playerList[0].instance;
         Assert.Equal(-1, duck.transform.forward.x, 3);
         float forward = duck.GetComponent<Rigidbody>().velocity.magnitude;
-        Play("axis Horizontal1 0", "axis Vertical1 -1", "run 3");
+        Play("axis Horizontal1 0", "run 1");
+        Assert.Equal(-1, duck.transform.forward.x, 3);
+        Play("axis Vertical1 -1", "run 3");
         Assert.Equal(-1, duck.transform.forward.z, 3);
         Assert.Equal(0.5, duck.GetComponent<Rigidbody>().velocity.magnitude / forward, 3);
         Assert.Equal(app.duckSpawns[1].position, app.playerList[1].instance.transform.position);
