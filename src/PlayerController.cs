@@ -12,7 +12,7 @@ public class PlayerController : MonoBehaviour {
     public PU_Core inventory;
     public List<PU_Core> activePowers;
 
-    internal Rules stats;
+    internal Rules rules;
     internal float dashTime, diveTime;
     internal bool inmortal;
 
@@ -24,17 +24,17 @@ public class PlayerController : MonoBehaviour {
     }
 
     internal void Initialize(){
-        // stats refers to the shared gameRules, holding speeds and timings for every player.
-        stats = App.Get.gameRules;
+        // rules refers to the shared gameRules, holding speeds and timings for every player.
+        rules = App.Get.gameRules;
         // The dash starts on cooldown, so no dash is possible right after spawn.
-        dashTime = stats.dashColdown;
+        dashTime = rules.dashColdown;
         rig = GetComponent<Rigidbody>();
         colList = GetComponentsInChildren<Collider>();
     }
 
     private float Dash(float move){
-        move = stats.speed * stats.dashPower;
-        dashTime = stats.dashColdown;
+        move = rules.speed * rules.dashPower;
+        dashTime = rules.dashColdown;
         StartCoroutine(DashCols());
         return move;
     }
@@ -91,13 +91,13 @@ public class PlayerController : MonoBehaviour {
         // Dash runs only when the cooldown is fully at zero; the attack zone stays on for
         // dashAttack seconds.
         if(CheckButton(0) && dashTime == 0){
-            dashTime = stats.dashColdown;
+            dashTime = rules.dashColdown;
             StartCoroutine(DashCols());
-            rig.AddForce(transform.forward * stats.dashPower, ForceMode.Impulse);
+            rig.AddForce(transform.forward * rules.dashPower, ForceMode.Impulse);
         }
 
         if(CheckButton(1) && diveTime == 0){
-             diveTime = stats.diveColdown;
+             diveTime = rules.diveColdown;
              StartCoroutine(Dive());
         }
 
@@ -114,10 +114,10 @@ public class PlayerController : MonoBehaviour {
         realInput.x = -realInput.x;
 
         // A released stick keeps the heading.
-        if(realInput.magnitude > 0) rig.MoveRotation( Quaternion.Lerp(rig.rotation, Quaternion.LookRotation(realInput), Time.deltaTime * stats.rotateSpeed));
+        if(realInput.magnitude > 0) rig.MoveRotation( Quaternion.Lerp(rig.rotation, Quaternion.LookRotation(realInput), Time.deltaTime * rules.rotateSpeed));
         // Force is along the facing direction, so the duck turns toward the stick and then moves
         // forward.
-        rig.AddForce(transform.forward * stats.speed * Mathf.Clamp01(input.magnitude), ForceMode.Acceleration);
+        rig.AddForce(transform.forward * rules.speed * Mathf.Clamp01(input.magnitude), ForceMode.Acceleration);
     }
 
     private IEnumerator Dive(){
@@ -132,7 +132,7 @@ public class PlayerController : MonoBehaviour {
 
     private IEnumerator DashCols(){
         attackZone.SetActive(true);
-        yield return new WaitForSeconds(stats.dashAttack);
+        yield return new WaitForSeconds(rules.dashAttack);
         attackZone.SetActive(false);
     }
 
