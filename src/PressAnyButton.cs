@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class PressAnyButton : MonoBehaviour {
 
-    public PressAnyButton() {
-    }
-
 	// Use this for initialization
 	void Start () {
 	
